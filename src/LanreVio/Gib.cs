@@ -40,7 +40,7 @@ namespace LanreVio
         /// <summary>
         /// Called once per fixed update
         /// </summary>
-        private void FixedUpdtate()
+        private void FixedUpdate()
         {
             // Drift only applies while more than a second of lifetime is left.
             if (lifeTime > 1f)

@@ -35,6 +35,7 @@ namespace LanreVio.State
             else if (Player.PlayerRef.StateMachine.CurrentState != Player.PlayerRef.Death)
             {
                 Player.PlayerRef.StateMachine.ChangeState(Player.PlayerRef.Death);
+                LevelManager.Ref.FailGame();
             }
         }
 
