@@ -100,6 +100,8 @@ namespace Example
 
         static float Number(string[] words, int index)
         {
+            if (index >= words.Length)
+                throw new FormatException("a number is missing");
             return float.Parse(words[index], CultureInfo.InvariantCulture);
         }
     }

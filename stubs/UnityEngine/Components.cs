@@ -82,9 +82,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; } = true;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        // Nothing renders, so there are no particles to emit.
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Sprite : Object

@@ -1,4 +1,4 @@
-// A plain stand-in for the tile package's rule tiles: only the neighbour type the game overrides.
+// A plain stand-in for the Unity engine's tile package: the rule tiles, with only the neighbour type the game overrides.
 namespace UnityEngine.Tilemaps
 {
     public class RuleTile : ScriptableObject

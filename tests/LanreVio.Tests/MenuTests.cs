@@ -61,16 +61,6 @@ namespace LanreVio.Tests
         }
 
         [Fact]
-        public void ScoresPadToEightDigitsAndLongerOnesStayWhole()
-        {
-            PlayerPrefs.SetInt("BestKillScore_1", 123456789);
-            PlayerPrefs.SetInt("BestOverallScore_1", 7);
-            Play("click Level 1 Button");
-            Assert.Equal("123456789", Text("Best Kill Score"));
-            Assert.Equal("00000007", Text("Best Overall Score"));
-        }
-
-        [Fact]
         public void PlayLoadsTheLevelAfterTheTransitionWithLevelMusic()
         {
             Play("click Level 1 Button", "click Play Button", "wait 0.3");

@@ -55,6 +55,7 @@ namespace LanreVio.Tests
             KillBoth();
             Play("wait 3");
             Assert.Equal("LEVEL 1 CLEAR!", Text("Title Text"));
+            Assert.Equal("00003000", Text("Kill Score Text"));
             Assert.Equal(3000, PlayerPrefs.GetInt("BestKillScore_1"));
             Assert.InRange(PlayerPrefs.GetInt("BestTime_1"), 1, 10000);
             Assert.Equal(7, PlayerPrefs.GetInt("Awards_1"));
