@@ -53,8 +53,8 @@ namespace LanreVio.State
 
             HurtBox();
 
-            // HurtBox may have changed the state (a kill does not, a death does)
-            if ((travelled >= Owner.Distance || currentSpeed <= 0.0f) && Owner.StateMachine.CurrentState == this)
+            // The dash is over once its distance is covered or its speed is spent
+            if (travelled >= Owner.Distance || currentSpeed <= 0.0f)
                 Owner.StateMachine.ChangeState(Owner.Ready);
         }
 
