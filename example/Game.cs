@@ -74,17 +74,23 @@ namespace Example
         }
 
         /// <summary>
-        /// The screen as text: scene, active texts and images, the player and the enemies.
+        /// The screen as text: scene, active texts, images and option widgets, the player and the enemies.
         /// </summary>
         public static string Show()
         {
             StringBuilder screen = new StringBuilder("scene " + SceneManager.GetActiveScene().buildIndex + "\n");
-            foreach (Graphic graphic in UnityEngine.Object.FindObjectsOfType<Graphic>().Where(g => g.enabled))
+            foreach (Behaviour widget in UnityEngine.Object.FindObjectsOfType<Behaviour>().Where(w => w.enabled))
             {
-                if (graphic is Text text)
+                if (widget is Text text)
                     screen.Append(text.gameObject.name + ": " + text.text.Replace("\n", "\\n") + "\n");
-                else if (graphic is Image image && image.sprite != null)
+                else if (widget is Image image && image.sprite != null)
                     screen.Append(image.gameObject.name + ": " + image.sprite.name + "\n");
+                else if (widget is Toggle toggle)
+                    screen.Append(toggle.gameObject.name + ": " + (toggle.isOn ? "on" : "off") + "\n");
+                else if (widget is Slider slider)
+                    screen.Append(slider.gameObject.name + ": " + slider.value.ToString(CultureInfo.InvariantCulture) + "\n");
+                else if (widget is Dropdown dropdown)
+                    screen.Append(dropdown.gameObject.name + ": " + dropdown.value + "\n");
             }
             if (Player.PlayerRef)
                 screen.Append("player: " + Player.PlayerRef.StateMachine.CurrentState.GetType().Name + " at " + (Vector2)Player.PlayerRef.transform.position + "\n");

@@ -132,10 +132,10 @@ namespace Example
             GameObject menuView = Make("Menu View", canvas, false);
             GameObject pauseObject = Make("Pause Menu");
             PauseMenu pauseMenu = pauseObject.AddComponent<PauseMenu>();
-            MakeOptions(pauseObject, pauseView.transform);
+            LanreVioOptions options = MakeOptions(pauseObject, pauseView.transform);
             LevelManager manager = Make("Level Manager").AddComponent<LevelManager>();
 
-            MakeButton(pauseButton, () => { manager.PauseGame(); pauseMenu.ButtonNavigate(pauseView); });
+            MakeButton(pauseButton, () => { manager.PauseGame(); pauseMenu.ButtonNavigate(pauseView); options.GetOptions(); });
             GameObject resume = Make("Resume Button", pauseView.transform);
             MakeButton(resume, () => { pauseMenu.ButtonReturn(); manager.UnpauseGame(); });
             MakeButton(Make("Restart Button", pauseView.transform), pauseMenu.ButtonReloadLevel);

@@ -129,6 +129,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex { get; internal set; }
+        internal bool loaded;
     }
 
     public static class SceneManager
@@ -137,7 +138,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return active; }
 
-        /// <summary>Loads at once: objects not kept are destroyed, the scene is built, Awake then OnLevelWasLoaded.</summary>
+        /// <summary>Loads at once: objects not kept are destroyed, the scene is built, Awake then OnLevelWasLoaded, which the scene the game starts in does not get.</summary>
         public static void LoadScene(int buildIndex) { Host.LoadScene(buildIndex); }
 
         /// <summary>Loads at the end of the frame.</summary>

@@ -63,11 +63,12 @@ namespace LanreVio.Tests
         [Fact]
         public void PlayLoadsTheLevelAfterTheTransitionWithLevelMusic()
         {
+            AudioSource music = MusicManager.Ref.GetComponent<AudioSource>();
+            Assert.Equal("Menu Theme", music.clip.name);
             Play("click Level 1 Button", "click Play Button", "wait 0.3");
             Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
             Play("wait 0.3");
             Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-            AudioSource music = MusicManager.Ref.GetComponent<AudioSource>();
             Assert.Equal("Level Theme", music.clip.name);
             Assert.True(music.isPlaying);
         }
@@ -96,10 +97,15 @@ namespace LanreVio.Tests
         }
 
         [Fact]
-        public void ANewControlSchemeReentersReadyWithIt()
+        public void ThePauseViewShowsTheStoredOptionsAndANewControlSchemeReentersReadyWithIt()
         {
+            PlayerPrefs.SetInt("Music", 0);
+            PlayerPrefs.SetFloat("ScreenShake", 0.5f);
             Load(1);
-            Play("click Pause Button", "set Control Dropdown 1");
+            Play("click Pause Button");
+            Assert.Contains("Music Toggle: off\nShake Slider: 0.5\n", Example.Game.Show());
+            Play("set Music Toggle on", "set Control Dropdown 1");
+            Assert.True(MusicManager.Ref.GetComponent<AudioSource>().isPlaying);
             Assert.Equal(1, PlayerPrefs.GetInt("ControlScheme", 0));
             Assert.Equal(Controls.Slingshot, Player.PlayerRef.GetControls);
         }
