@@ -32,6 +32,7 @@ public class LevelManager : MonoBehaviour
     List<KillTarget> killTargets = new List<KillTarget>();
 
     bool isPaused = false;
+    bool isMenuPaused = false;
     List<IPauseable> pauseables = new List<IPauseable>();
 
     [Header("Level Data: ")]
@@ -337,6 +338,7 @@ public class LevelManager : MonoBehaviour
     {
         Player.PlayerRef.HasInput = false;
         isPaused = true;
+        isMenuPaused = true;
 
         foreach (IPauseable pauseable in pauseables)
         {
@@ -348,6 +350,7 @@ public class LevelManager : MonoBehaviour
     {
         Player.PlayerRef.HasInput = true;
         isPaused = false;
+        isMenuPaused = false;
 
         foreach (IPauseable pauseable in pauseables)
         {
@@ -364,6 +367,10 @@ public class LevelManager : MonoBehaviour
         }
 
         yield return new WaitForSeconds(time);
+
+        // A pause menu opened during the freeze keeps the game paused until it resumes it.
+        if (isMenuPaused)
+            yield break;
 
         isPaused = false;
         foreach (IPauseable pauseable in pauseables)

@@ -271,10 +271,13 @@ namespace LanreVio
         private void OnValidate()
         {
             detectionTrigger = DetectionTrigger;
-            // Update the detection collider size
-            detectionTrigger.size = new Vector2(detectionRange * 2, detectionRange);
+            // Update the detection collider size; a newly added enemy has no trigger capsule or
+            // radius object yet
+            if (detectionTrigger)
+                detectionTrigger.size = new Vector2(detectionRange * 2, detectionRange);
             // The Z scale is 0 because only the 2D footprint matters for the sprite.
-            detectionRadiusObj.transform.localScale = new Vector3(detectionRange, detectionRange, 0);
+            if (detectionRadiusObj)
+                detectionRadiusObj.transform.localScale = new Vector3(detectionRange, detectionRange, 0);
 
             // Add two patrol nodes if there are none and this is a patroller
             if (isPatrolling && patrolNodes.Length < 2)

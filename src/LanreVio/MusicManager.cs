@@ -53,9 +53,9 @@ namespace LanreVio
             }
             else
             { 
-                // Destroy is deferred, so the rest of Awake still runs on the duplicate, including
-                // setting its own clip and possibly starting playback for that frame.
+                // Destroy is deferred, so the duplicate stops here and never sets a clip or plays.
                 Destroy(gameObject); 
+                return;
             }
 
             DontDestroyOnLoad(gameObject);
@@ -90,6 +90,10 @@ namespace LanreVio
         /// <param name="level">Index of level</param>
         private void OnLevelWasLoaded(int level)
         {
+            // A duplicate still gets this message in the frame it destroys itself; only Ref plays.
+            if (Ref != this)
+                return;
+
             // Clip comparisons avoid restarting a track that is already playing when moving
             // between scenes that share it.
             if (level == 0 && audioSource.clip != mainMenuMusic)
@@ -100,7 +104,7 @@ namespace LanreVio
                     audioSource.Play();
                 }
             }
-            else if (audioSource.clip != levelMusic)
+            else if (level != 0 && audioSource.clip != levelMusic)
             {
                 audioSource.clip = levelMusic;
                 if (!mute)

@@ -64,12 +64,19 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, float> lengths = new Dictionary<string, float>();
-        string current;
+        string current, next;
 
         /// <summary>Host side: the length of the clip of a state.</summary>
         public void SetClipLength(string state, float length) { lengths[state] = length; }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { current = stateName; }
+        /// <summary>As in Unity, the state becomes current on the animator's next update.</summary>
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { next = stateName; }
+
+        internal void UpdateState()
+        {
+            current = next ?? current;
+            next = null;
+        }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {

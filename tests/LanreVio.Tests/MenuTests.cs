@@ -65,12 +65,18 @@ namespace LanreVio.Tests
         {
             AudioSource music = MusicManager.Ref.GetComponent<AudioSource>();
             Assert.Equal("Menu Theme", music.clip.name);
+            Load(0);
+            Assert.Equal("Menu Theme", music.clip.name);
             Play("click Level 1 Button", "click Play Button", "wait 0.3");
             Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
             Play("wait 0.3");
             Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
             Assert.Equal("Level Theme", music.clip.name);
             Assert.True(music.isPlaying);
+
+            Play("click Pause Button", "click Menu Button");
+            Assert.Equal("Menu Theme", music.clip.name);
+            Assert.Single(Object.FindObjectsOfType<MusicManager>(), manager => manager.GetComponent<AudioSource>().isPlaying);
         }
 
         [Fact]

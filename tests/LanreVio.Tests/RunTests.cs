@@ -63,6 +63,8 @@ namespace LanreVio.Tests
             Assert.Equal("sNewBest", Icon("Kill Best Icon"));
             Assert.True(Active("Next Button"));
             Assert.False(Active("HUD"));
+            Play("click Next Button", "wait 0.6");
+            Assert.Equal(2, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
         }
 
         [Fact]

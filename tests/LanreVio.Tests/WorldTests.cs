@@ -30,6 +30,11 @@ namespace LanreVio.Tests
             Play("key escape");
             Assert.True(Active("Pause View"));
             Assert.Equal(0.3f, music.volume);
+
+            Play("click Resume Button");
+            LanreVioCamera.CameraRef.Freeze(0.2f);
+            Play("click Pause Button", "wait 0.5");
+            Assert.Equal(0.3f, music.volume);
         }
 
         [Fact]

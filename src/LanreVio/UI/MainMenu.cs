@@ -69,9 +69,11 @@ namespace LanreVio.UI
 
         IEnumerator LoadingTransition()
         {
-            // The clip length is read right after Play so the scene load waits until the
-            // transition-in animation has covered the screen.
+            // The clip length is read a frame after Play, once the animator has made the state
+            // current, so the scene load waits until the transition-in animation has covered
+            // the screen.
             transitionAnimator.Play("aTransitionIn", -1);
+            yield return null;
 
             AnimatorClipInfo[] clipInfos = transitionAnimator.GetCurrentAnimatorClipInfo(0);
             float duration = clipInfos[0].clip.length;

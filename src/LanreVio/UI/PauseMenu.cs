@@ -100,6 +100,8 @@ namespace LanreVio.UI
             Animator animator = GameObject.Find("Transition View").GetComponent<Animator>();
 
             animator.Play("aTransitionIn", -1);
+            // The new state becomes current on the animator's next update.
+            yield return null;
 
             AnimatorClipInfo[] clipInfos = animator.GetCurrentAnimatorClipInfo(0);
             float duration = clipInfos[0].clip.length;
